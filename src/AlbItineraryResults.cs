@@ -29,7 +29,7 @@ public class AlbItineraryResults : MonoBehaviour
         _menu = GetComponent<RectTransform>();
 
         InitModesButtons();
-        BusText.text = LanguageManager.GetValue("TansportBus");
+        BusText.text = LanguageManager.GetValue("TransportBus");
         BikeText.text = LanguageManager.GetValue("TransportBike");
         WalkText.text = LanguageManager.GetValue("TransportWalk");
         TaxiText.text = LanguageManager.GetValue("TransportTaxi");

@@ -69,7 +69,7 @@ public class AlbSimulationView : MonoBehaviour
         simuStopText.text = LanguageManager.GetValue("Simulation_stop");
         SetElevationProfil(pStyle);
         InitSimulationButtons();
-        // Only the play buttons start hidden; the pause/stop group keeps its prefab alpha until
+        // Only the pause/stop group starts hidden; the play group keeps its prefab alpha until
         // the first Play.
         simuOnPlayButtons.GetComponent<CanvasGroup>().alpha = 0;
         simuOnPlayButtons.gameObject.SetActive(false);
@@ -164,11 +164,11 @@ public class AlbSimulationView : MonoBehaviour
         {
             if (simuAnimating || !BaseApplication.GetInstance().CameraMgr.alignmentCompleted)
                 return;
-            // Speed doubles on each click: 1, 2, 4, 8, 16, then back to 1 (32 > 16).
+            // Speed doubles on each click: 1, 2, 4, 8, then back to 1 (16 > 8).
             float newSpeed = simMod.speedFactor * 2;
-            // Compares the int cast rather than the float so a value near 16 still counts as 16;
-            // only a value above 16 wraps.
-            if ((int)newSpeed > 16)//Marche pas la egalite
+            // Compares the int cast rather than the float so a value near 8 still counts as 8;
+            // only a value above 8 wraps.
+            if ((int)newSpeed > 8)//Marche pas la egalite
                 newSpeed = 1;
             simMod.SetSpeedFactor(newSpeed);
             simuSpeedText.text = "x" + ((int)simMod.speedFactor).ToString("0");
@@ -274,7 +274,7 @@ public class AlbSimulationView : MonoBehaviour
         simuAnimating = false;
     }
     /// <summary>
-    /// Fades the play group out and the pause/stop group in; OnBack runs only after the fade ends.
+    /// Fades the pause/stop group out and the play group in; OnBack runs only after the fade ends.
     /// </summary>
     private IEnumerator SwitchSimulationStop(bool isBack)
     {

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+/// <summary>
+/// Replays a trail: the covered distance grows each frame while playing, at the pace times the
+/// speed factor.
+/// </summary>
+public class SimulationModuleV2 : MonoBehaviour
+{
+    // Trail covered per second of replay at x1.
+    public const float KilometersPerSecond = 0.1f;
+
+    public float speedFactor = 1;
+    public bool isPlaying { get; private set; }
+    public bool Paused { get; private set; }
+    public float animationFrac { get; private set; }
+    public float CurrentElevation { get; private set; }
+    public float CoveredDistanceInKilometers { get; private set; }
+    public event EventHandler simulationEnded;
+
+    private List<Vector2> profile;
+
+    public void SetTrack(DataNode pNode)
+    {
+        profile = new TrackUtils((pNode.MapObject as Track).Points).track;
+        Stop();
+    }
+
+    public void Play()
+    {
+        isPlaying = true;
+        Paused = false;
+    }
+
+    public void Pause()
+    {
+        Paused = true;
+    }
+
+    /// <summary>Stops and goes back to the start.</summary>
+    public void Stop()
+    {
+        isPlaying = Paused = false;
+        if (profile != null)
+            MoveTo(0);
+    }
+
+    public void SetSpeedFactor(float pSpeedFactor)
+    {
+        speedFactor = pSpeedFactor;
+    }
+
+    private void Update()
+    {
+        if (!isPlaying || Paused || profile == null)
+            return;
+        float length = profile[profile.Count - 1].x;
+        MoveTo(Math.Min(length, CoveredDistanceInKilometers + Time.deltaTime * speedFactor * KilometersPerSecond));
+        if (CoveredDistanceInKilometers >= length)
+        {
+            Stop();
+            simulationEnded?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    private void MoveTo(float kilometers)
+    {
+        CoveredDistanceInKilometers = kilometers;
+        animationFrac = kilometers / profile[profile.Count - 1].x;
+        CurrentElevation = TrackUtils.ElevationAt(profile, kilometers);
+    }
+}

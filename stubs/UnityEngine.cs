@@ -1,0 +1,194 @@
+// Stand-in for the Unity engine, which is the host and does not run here: only the members that
+// src/ calls, and the host's part (PlayerLoop) that the example and the tests drive by hand.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        public virtual string name { get; set; }
+        internal bool destroyed;
+
+        // A destroyed object, or a component of one, compares equal to null, as in the engine.
+        public static bool operator ==(Object a, Object b) => Gone(a) ? Gone(b) : ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        private static bool Gone(Object o) => o is null || o.destroyed || o is Component c && c.gameObject.destroyed;
+
+        public static void Destroy(Object obj)
+        {
+            obj.destroyed = true;
+            (obj as GameObject)?.transform.SetParent(null);
+        }
+        // Resources.Load builds a fresh copy, so instantiating only places it.
+        public static GameObject Instantiate(GameObject original) => original;
+        public static GameObject Instantiate(GameObject original, Transform parent, bool worldPositionStays)
+        {
+            original.transform.SetParent(parent);
+            return original;
+        }
+    }
+
+    public class GameObject : Object
+    {
+        private readonly List<Component> components = new List<Component>();
+        public Transform transform { get; }
+        public bool activeSelf { get; private set; } = true;
+        public bool activeInHierarchy => activeSelf && this != null && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            transform = AddComponent<RectTransform>();
+        }
+        public void SetActive(bool value) => activeSelf = value;
+        public T AddComponent<T>() where T : Component, new()
+        {
+            T component = new T { gameObject = this };
+            components.Add(component);
+            if (component is MonoBehaviour behaviour)
+                PlayerLoop.Add(behaviour);
+            return component;
+        }
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public T GetComponentInChildren<T>() where T : class =>
+            GetComponent<T>() ?? transform.children.Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        public Transform parent { get; private set; }
+
+        public void SetParent(Transform newParent)
+        {
+            parent?.children.Remove(this);
+            parent = newParent;
+            newParent?.children.Add(this);
+        }
+        public Transform Find(string path)
+        {
+            Transform found = this;
+            foreach (string part in path.Split('/'))
+                found = found?.children.Find(c => c.name == part);
+            return found;
+        }
+        public IEnumerator GetEnumerator() => children.GetEnumerator();
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 offsetMin, offsetMax, anchoredPosition, sizeDelta;
+        public Vector3 anchoredPosition3D;
+    }
+
+    public class MonoBehaviour : Component
+    {
+        public void StartCoroutine(IEnumerator routine) => PlayerLoop.Start(this, routine);
+    }
+
+    public class CanvasGroup : Component
+    {
+        public float alpha = 1;
+    }
+
+    public record struct Vector2(float x, float y)
+    {
+        public static Vector2 zero => default;
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+    }
+
+    public record struct Vector3(float x, float y, float z);
+
+    public record struct Color(float r, float g, float b, float a)
+    {
+        public static Color white => new Color(1, 1, 1, 1);
+    }
+
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+    }
+
+    public static class Debug
+    {
+        public static void LogError(object message) => Console.Error.WriteLine(message);
+    }
+
+    public static class Resources
+    {
+        // Filled by the scene's stand-in: each load builds a fresh copy of the prefab.
+        public static readonly Dictionary<string, Func<Object>> Prefabs = new Dictionary<string, Func<Object>>();
+        public static T Load<T>(string path) where T : Object => (T)Prefabs[path]();
+    }
+
+    /// <summary>
+    /// The host's frame loop: AddComponent calls Awake; Frame calls Update on the behaviours
+    /// active in the hierarchy, then advances the coroutines.
+    /// </summary>
+    public static class PlayerLoop
+    {
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        private static readonly List<(MonoBehaviour owner, Stack<IEnumerator> stack)> coroutines = new List<(MonoBehaviour, Stack<IEnumerator>)>();
+
+        internal static void Add(MonoBehaviour behaviour)
+        {
+            behaviours.Add(behaviour);
+            Call(behaviour, "Awake");
+        }
+        internal static void Start(MonoBehaviour owner, IEnumerator routine)
+        {
+            Stack<IEnumerator> stack = new Stack<IEnumerator>();
+            stack.Push(routine);
+            if (Step(stack))
+                coroutines.Add((owner, stack));
+        }
+        public static void Frame(float deltaTime)
+        {
+            Time.deltaTime = deltaTime;
+            foreach (MonoBehaviour behaviour in behaviours.ToArray())
+                if (behaviour.gameObject.activeInHierarchy)
+                    Call(behaviour, "Update");
+            foreach (var coroutine in coroutines.ToArray())
+                if (coroutine.owner == null || !Step(coroutine.stack))
+                    coroutines.Remove(coroutine);
+        }
+        /// <summary>Forgets every behaviour and coroutine, as loading a new scene does.</summary>
+        public static void Clear()
+        {
+            behaviours.Clear();
+            coroutines.Clear();
+        }
+
+        private static void Call(MonoBehaviour behaviour, string method) =>
+            behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
+
+        // Runs until the next plain yield: a yielded IEnumerator runs nested, and a finished one
+        // hands back to its parent. False once the whole coroutine has ended.
+        private static bool Step(Stack<IEnumerator> stack)
+        {
+            while (stack.Count > 0)
+            {
+                IEnumerator top = stack.Peek();
+                if (!top.MoveNext())
+                    stack.Pop();
+                else if (top.Current is IEnumerator nested)
+                    stack.Push(nested);
+                else
+                    return true;
+            }
+            return false;
+        }
+    }
+}
