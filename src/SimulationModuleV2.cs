@@ -11,11 +11,8 @@ public class SimulationModuleV2 : MonoBehaviour
     public const float KilometersPerSecond = 0.1f;
 
     public float speedFactor = 1;
-    public bool isPlaying { get; private set; }
-    public bool Paused { get; private set; }
-    public float animationFrac { get; private set; }
-    public float CurrentElevation { get; private set; }
-    public float CoveredDistanceInKilometers { get; private set; }
+    public bool isPlaying, Paused;
+    public float animationFrac, CurrentElevation, CoveredDistanceInKilometers;
     public event EventHandler simulationEnded;
 
     private List<Vector2> profile;

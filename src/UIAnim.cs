@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public abstract class UIAnim
@@ -9,7 +10,7 @@ public abstract class UIAnim
 
 public class UIAnim_Group
 {
-    // sequential: each animation starts when the one before ends; otherwise they run side by side.
+    // sequential: only the first animation left runs; otherwise they all run side by side.
     private readonly bool sequential;
     private readonly List<UIAnim> animations = new List<UIAnim>();
 
@@ -25,16 +26,12 @@ public class UIAnim_Group
 
     public IEnumerator DoAnimation()
     {
-        if (sequential)
-        {
-            foreach (UIAnim animation in animations)
-                yield return animation.Animate();
-            yield break;
-        }
         List<IEnumerator> running = animations.ConvertAll(a => a.Animate());
         while (true)
         {
-            running.RemoveAll(a => !a.MoveNext());
+            foreach (IEnumerator animation in running.Take(sequential ? 1 : running.Count).ToList())
+                if (!animation.MoveNext())
+                    running.Remove(animation);
             if (running.Count == 0)
                 yield break;
             yield return null;

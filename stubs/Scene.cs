@@ -1,12 +1,11 @@
-// Stand-in for the engine assets, which are not written: the scene (the application object and
-// the route result list) and the two prefabs that Resources.Load builds, every public field wired
-// as the inspector would.
+// Stand-in for the engine assets, which are not written: the scene and the two prefabs that
+// Resources.Load builds, every public field wired as the inspector would.
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Scene
 {
-    /// <summary>Loads the scene afresh: the application object, with its modules.</summary>
+    // Loads the scene afresh: the application object, with its modules.
     public static BaseApplication LoadApplication()
     {
         PlayerLoop.Clear();
@@ -52,10 +51,8 @@ public static class Scene
         AlbSimulationView view = new GameObject("AlbSimulationView").AddComponent<AlbSimulationView>();
         Add<Button>("Back", view.transform);
         view.simuBloc = Node("SimuBloc", view.transform);
-        view.simuOnPauseButtons = Node("OnPauseButtons", view.simuBloc);
-        view.simuOnPlayButtons = Node("OnPlayButtons", view.simuBloc);
-        view.simuOnPauseButtons.gameObject.AddComponent<CanvasGroup>();
-        view.simuOnPlayButtons.gameObject.AddComponent<CanvasGroup>();
+        view.simuOnPauseButtons = Add<CanvasGroup>("OnPauseButtons", view.simuBloc).GetComponent<RectTransform>();
+        view.simuOnPlayButtons = Add<CanvasGroup>("OnPlayButtons", view.simuBloc).GetComponent<RectTransform>();
         view.simuPlay = SimuButton("Play", view.simuOnPauseButtons, out view.simuPlayText);
         view.simuPause = SimuButton("Pause", view.simuOnPlayButtons, out view.simuPauseText);
         view.simuStop = SimuButton("Stop", view.simuOnPlayButtons, out view.simuStopText);

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, which is the host and does not run here: only the members that
-// src/ calls, and the host's part (PlayerLoop) that the example and the tests drive by hand.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events), the host, which
+// does not run here: only the members that src/ calls, and the host's loop, driven by hand.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        private readonly List<Component> components = new List<Component>();
+        private readonly List<Component> components = new();
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && this != null && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -68,7 +68,7 @@ namespace UnityEngine
 
     public class Transform : Component, IEnumerable
     {
-        internal readonly List<Transform> children = new List<Transform>();
+        internal readonly List<Transform> children = new();
         public Transform parent { get; private set; }
 
         public void SetParent(Transform newParent)
@@ -129,18 +129,15 @@ namespace UnityEngine
     public static class Resources
     {
         // Filled by the scene's stand-in: each load builds a fresh copy of the prefab.
-        public static readonly Dictionary<string, Func<Object>> Prefabs = new Dictionary<string, Func<Object>>();
+        public static readonly Dictionary<string, Func<Object>> Prefabs = new();
         public static T Load<T>(string path) where T : Object => (T)Prefabs[path]();
     }
 
-    /// <summary>
-    /// The host's frame loop: AddComponent calls Awake; Frame calls Update on the behaviours
-    /// active in the hierarchy, then advances the coroutines.
-    /// </summary>
+    // The host's loop: AddComponent calls Awake; a Frame calls Update, then advances the coroutines.
     public static class PlayerLoop
     {
-        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        private static readonly List<(MonoBehaviour owner, Stack<IEnumerator> stack)> coroutines = new List<(MonoBehaviour, Stack<IEnumerator>)>();
+        private static readonly List<MonoBehaviour> behaviours = new();
+        private static readonly List<(MonoBehaviour owner, Stack<IEnumerator> stack)> coroutines = new();
 
         internal static void Add(MonoBehaviour behaviour)
         {
@@ -149,8 +146,7 @@ namespace UnityEngine
         }
         internal static void Start(MonoBehaviour owner, IEnumerator routine)
         {
-            Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            stack.Push(routine);
+            Stack<IEnumerator> stack = new(new[] { routine });
             if (Step(stack))
                 coroutines.Add((owner, stack));
         }
@@ -164,7 +160,7 @@ namespace UnityEngine
                 if (coroutine.owner == null || !Step(coroutine.stack))
                     coroutines.Remove(coroutine);
         }
-        /// <summary>Forgets every behaviour and coroutine, as loading a new scene does.</summary>
+        // As loading a new scene does.
         public static void Clear()
         {
             behaviours.Clear();
@@ -174,8 +170,7 @@ namespace UnityEngine
         private static void Call(MonoBehaviour behaviour, string method) =>
             behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
 
-        // Runs until the next plain yield: a yielded IEnumerator runs nested, and a finished one
-        // hands back to its parent. False once the whole coroutine has ended.
+        // Runs to the next plain yield, a yielded IEnumerator nested; false once the coroutine ends.
         private static bool Step(Stack<IEnumerator> stack)
         {
             while (stack.Count > 0)
@@ -190,5 +185,41 @@ namespace UnityEngine
             }
             return false;
         }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        private UnityAction listeners;
+        public void AddListener(UnityAction call) => listeners += call;
+        public void Invoke() => listeners?.Invoke();
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public class Graphic : Component
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text;
+    }
+
+    public class Image : Graphic
+    {
+    }
+
+    public class Button : Component
+    {
+        public UnityEvent onClick = new UnityEvent();
     }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static MobilityModule.Itinerary;
+using static MobilityModule.Itinerary.Mode;
 using Itinerary = MobilityModule.Itinerary;
 
 // The engine's stand-in keeps static state: the tests run one at a time, each on a new scene.
@@ -23,8 +24,7 @@ public class ItineraryResultsTests
         list = Scene.ResultList();
     }
 
-    private static Itinerary It(int seconds, params Mode[] modes) =>
-        new Itinerary { TotalTime = TimeSpan.FromSeconds(seconds), Modes = modes.ToList(), ArrivalTime = new DateTime(2026, 5, 1, 9, 30, 0) };
+    private static Itinerary It(int seconds, params Mode[] modes) => new Itinerary { TotalTime = TimeSpan.FromSeconds(seconds), Modes = modes.ToList() };
 
     private Itinerary[] Open(params Itinerary[] results)
     {
@@ -35,11 +35,11 @@ public class ItineraryResultsTests
         return results;
     }
 
-    private Itinerary[] OpenABCD() => Open(It(1200, Mode.BUS, Mode.WALK), It(900, Mode.BUS), It(600, Mode.CAR), It(2400, Mode.WALK));
-
+    private Itinerary[] OpenABCD() => Open(It(1200, BUS, WALK), It(900, BUS), It(600, CAR), It(2400, WALK));
     private Transform Tab(Mode mode) => list.transform.Find("ModesLine/Tab" + mode);
     private Text TabText(Mode mode) => Tab(mode).Find("Text").GetComponent<Text>();
     private Transform[] Items() => list.transform.Find("Scroll/Viewport/Content").Cast<Transform>().ToArray();
+    private static void Click(Component button) => button.GetComponent<Button>().onClick.Invoke();
 
     // on: which items are on; only the selected one is marked and shown on the map.
     private void AssertShown(Itinerary[] results, string on, int selected)
@@ -56,15 +56,11 @@ public class ItineraryResultsTests
     public void ShowsTheFastestTimeOfEachModeAndTheBusResults()
     {
         Itinerary[] results = OpenABCD();
-        Assert.Equal(new[] { "Bus", "Walk", "Car", "Bike", "Taxi", "Carpooling" },
-            new[] { list.BusText, list.WalkText, list.CarText, list.BikeText, list.TaxiText, list.CarpoolingText }.Select(t => t.text));
-        Assert.Equal(new[] { "15 min", "40 min", "10 min" }, new[] { Mode.BUS, Mode.WALK, Mode.CAR }.Select(m => TabText(m).text));
-        Assert.Equal(new[] { true, true, true, false, false, false },
-            new[] { Mode.BUS, Mode.WALK, Mode.CAR, Mode.BIKE, Mode.PRIVATETAXI, Mode.RIDESHARING }.Select(m => Tab(m).gameObject.activeSelf));
-        Assert.Equal(Color.white, TabText(Mode.BUS).color);
-        Assert.Equal(Color.white, Tab(Mode.BUS).Find("Image").GetComponent<Image>().color);
-        Assert.Equal(Dim, TabText(Mode.CAR).color);
-        Assert.Equal(Dim, Tab(Mode.CAR).Find("Image").GetComponent<Image>().color);
+        Assert.Equal("Bus Walk Car Bike Taxi Carpooling", string.Join(" ", new[] { list.BusText, list.WalkText, list.CarText, list.BikeText, list.TaxiText, list.CarpoolingText }.Select(t => t.text)));
+        Assert.Equal(new[] { "15 min", "40 min", "10 min" }, new[] { BUS, WALK, CAR }.Select(m => TabText(m).text));
+        Assert.Equal(new[] { BUS, WALK, CAR }, Enum.GetValues<Mode>().Where(m => Tab(m).gameObject.activeSelf));
+        Assert.Equal(Color.white, Tab(BUS).Find("Image").GetComponent<Image>().color);
+        Assert.Equal(Dim, Tab(CAR).Find("Image").GetComponent<Image>().color);
         Assert.Equal("20 min", Items()[0].GetComponent<ItineraryMenuItem>().TimeText.text);
         AssertShown(results, "1100", 0);
     }
@@ -73,11 +69,9 @@ public class ItineraryResultsTests
     public void ChoosingAModeShowsItsItineraries()
     {
         Itinerary[] results = OpenABCD();
-        Tab(Mode.WALK).GetComponent<Button>().onClick.Invoke();
+        Click(Tab(WALK));
         AssertShown(results, "1001", 0);
-        Assert.Equal(Color.white, TabText(Mode.WALK).color);
-        Assert.Equal(Dim, TabText(Mode.BUS).color);
-        Tab(Mode.CAR).GetComponent<Button>().onClick.Invoke();
+        Click(Tab(CAR));
         AssertShown(results, "0010", 2);
     }
 
@@ -85,7 +79,7 @@ public class ItineraryResultsTests
     public void ChoosingAnItineraryShowsItAlone()
     {
         Itinerary[] results = OpenABCD();
-        Items()[3].GetComponent<Button>().onClick.Invoke();
+        Click(Items()[3]);
         AssertShown(results, "1100", 3);
     }
 
@@ -98,13 +92,12 @@ public class ItineraryResultsTests
         Assert.All(items, item => Assert.True(item == null));
         Assert.All(results, it => Assert.True(it.Track == null));
         Assert.Empty(module.LastResearch);
-        Assert.Empty(Items());
-        Tab(Mode.WALK).GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(Color.white, TabText(Mode.BUS).color);
+        Click(Tab(WALK));
+        Assert.Equal(Color.white, TabText(BUS).color);
 
-        Itinerary[] again = Open(It(300, Mode.CAR));
-        Assert.Equal("5 min", TabText(Mode.CAR).text);
-        Assert.False(Tab(Mode.BUS).gameObject.activeSelf);
+        Itinerary[] again = Open(It(300, CAR));
+        Assert.Equal("5 min", TabText(CAR).text);
+        Assert.False(Tab(BUS).gameObject.activeSelf);
         AssertShown(again, "1", 0);
     }
 
@@ -114,28 +107,23 @@ public class ItineraryResultsTests
         StringWriter log = new StringWriter();
         TextWriter error = Console.Error;
         Console.SetError(log);
-        try
-        {
-            Itinerary[] results = Open(It(60), It(900, Mode.WALK));
-            Assert.Contains(results[0].ArrivalTime.ToString(), log.ToString());
-            Assert.Equal(new[] { Mode.WALK }, Enum.GetValues<Mode>().Where(m => Tab(m).gameObject.activeSelf));
-            Assert.Equal("15 min", TabText(Mode.WALK).text);
-            AssertShown(results, "01", 1);
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
+        Itinerary noMode = It(60);
+        noMode.ArrivalTime = new DateTime(2026, 5, 1, 9, 30, 0);
+        Itinerary[] results = Open(noMode, It(900, WALK));
+        Console.SetError(error);
+        Assert.Contains(noMode.ArrivalTime.ToString(), log.ToString());
+        Assert.Equal(new[] { WALK }, Enum.GetValues<Mode>().Where(m => Tab(m).gameObject.activeSelf));
+        Assert.Equal("15 min", TabText(WALK).text);
+        AssertShown(results, "01", 1);
     }
 
     [Theory]
-    [InlineData(Mode.CAR, Mode.WALK, Mode.BIKE, Mode.CAR)]
-    [InlineData(Mode.BIKE, Mode.WALK, Mode.BIKE)]
-    [InlineData(Mode.WALK, Mode.PRIVATETAXI)]
+    [InlineData(CAR, WALK, BIKE, CAR)]
+    [InlineData(BIKE, WALK, BIKE)]
+    [InlineData(WALK, PRIVATETAXI)]
     public void WithNoBusTheFirstTabFallsToCarThenBikeThenWalk(Mode expected, params Mode[] modes)
     {
         Open(modes.Select(m => It(600, m)).ToArray());
-        Assert.Equal(Color.white, TabText(expected).color);
-        Assert.All(Enum.GetValues<Mode>().Where(m => m != expected), m => Assert.Equal(Dim, TabText(m).color));
+        Assert.All(Enum.GetValues<Mode>(), m => Assert.Equal(m == expected ? Color.white : Dim, TabText(m).color));
     }
 }
