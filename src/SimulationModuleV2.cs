@@ -16,6 +16,7 @@ public class SimulationModuleV2 : MonoBehaviour
     public event EventHandler simulationEnded;
 
     private List<Vector2> profile;
+    private float Length => profile[profile.Count - 1].x;
 
     public void SetTrack(DataNode pNode)
     {
@@ -51,9 +52,8 @@ public class SimulationModuleV2 : MonoBehaviour
     {
         if (!isPlaying || Paused || profile == null)
             return;
-        float length = profile[profile.Count - 1].x;
-        MoveTo(Math.Min(length, CoveredDistanceInKilometers + Time.deltaTime * speedFactor * KilometersPerSecond));
-        if (CoveredDistanceInKilometers >= length)
+        MoveTo(Math.Min(Length, CoveredDistanceInKilometers + Time.deltaTime * speedFactor * KilometersPerSecond));
+        if (CoveredDistanceInKilometers >= Length)
         {
             Stop();
             simulationEnded?.Invoke(this, EventArgs.Empty);
@@ -63,7 +63,7 @@ public class SimulationModuleV2 : MonoBehaviour
     private void MoveTo(float kilometers)
     {
         CoveredDistanceInKilometers = kilometers;
-        animationFrac = kilometers / profile[profile.Count - 1].x;
+        animationFrac = kilometers / Length;
         CurrentElevation = TrackUtils.ElevationAt(profile, kilometers);
     }
 }
