@@ -1,7 +1,5 @@
-// The host's part: clicks through the route result list, then the trail replay panel, and prints
-// what they show.
+// The host's part: clicks through both panels and prints what they show.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,7 +32,7 @@ CoroutineObject.GetInstance().StartCoroutine(list.OnClose());
 Console.WriteLine($"Closed: {mobility.LastResearch.Count} results, {content.Cast<Transform>().Count()} items");
 
 Track trail = new GameObject("Trail").AddComponent<Track>();
-trail.Points = new List<Vector3> { new Vector3(0, 200, 0), new Vector3(0, 300, 1000), new Vector3(0, 250, 2000) };
+trail.Points = new() { new Vector3(0, 200, 0), new Vector3(0, 300, 1000), new Vector3(0, 250, 2000) };
 Style style = new Style { Colors = { [AlbFicheRandoStyle.mainColor] = new Color(0.2f, 0.6f, 0.2f, 1) } };
 AlbSimulationView view = AlbSimulationView.CreateSimulationView(new DataNode { MapObject = trail }, new GameObject("Canvas").transform, style);
 view.OnBack = () => Console.WriteLine("OnBack called");

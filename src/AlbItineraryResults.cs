@@ -17,6 +17,7 @@ public class AlbItineraryResults : MonoBehaviour
     private Dictionary<Itinerary, RectTransform> _itemsByItineraries = new Dictionary<Itinerary, RectTransform>();
     private List<Itinerary> _itineraries = new List<Itinerary>();
     private RectTransform _menu = null;
+    private IEnumerator _creation = null;
     public Text BusText;
     public Text BikeText;
     public Text WalkText;
@@ -37,7 +38,7 @@ public class AlbItineraryResults : MonoBehaviour
         CarText.text = LanguageManager.GetValue("TransportCar");
         // Started on the shared CoroutineObject, so building the list keeps running even if this
         // object is disabled.
-        CoroutineObject.GetInstance().StartCoroutine(CreateItineraryButtonAndTrack());
+        CoroutineObject.GetInstance().StartCoroutine(_creation = CreateItineraryButtonAndTrack());
     }
     private void InitModesButtons()
     {
@@ -204,6 +205,9 @@ public class AlbItineraryResults : MonoBehaviour
     /// </summary>
     public void ClearResultsAndReset()
     {
+        // Building the list enumerates the list cleared below.
+        if (_creation != null)
+            CoroutineObject.GetInstance().StopCoroutine(_creation);
         _selectedMode = Mode.BUS;
         _buttonsByModes.Clear();
         _textByModes.Clear();

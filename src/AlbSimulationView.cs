@@ -118,8 +118,6 @@ public class AlbSimulationView : MonoBehaviour
             if (BaseApplication.GetModule<SimulationModuleV2>(out simMod))
             {
                 simMod.SetTrack(CurrentData);
-                // Subscribed on every init with no matching unsubscribe here, so the handler can
-                // keep firing after this view is gone.
                 simMod.simulationEnded += this.SimMod_simulationEnded;
                 simuSpeedText.text = "x" + ((int)simMod.speedFactor).ToString("0");
             }
@@ -208,6 +206,12 @@ public class AlbSimulationView : MonoBehaviour
                 simMod.Pause();
             }
         }
+    }
+    private void OnDestroy()
+    {
+        SimulationModuleV2 simMod;
+        if (BaseApplication.GetModule<SimulationModuleV2>(out simMod))
+            simMod.simulationEnded -= this.SimMod_simulationEnded;
     }
     private void Update()
     {

@@ -1,8 +1,4 @@
 using UnityEngine;
-/// <summary>
-/// The application object the engine starts: it keeps the instance and holds the modules as
-/// components of its own object.
-/// </summary>
 public class BaseApplication : MonoBehaviour
 {
     private static BaseApplication instance;
@@ -29,6 +25,6 @@ public class BaseApplication : MonoBehaviour
 
 public class CameraManager
 {
-    // True while the camera is not moving; the camera belongs to the renderer, which moves it.
+    // False while the renderer moves the camera.
     public bool alignmentCompleted = true;
 }

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-/// <summary>
-/// Elevation chart: the curve of a profile (x in km, y in m) drawn over the chart's rectangle.
-/// </summary>
 public class Chart : MonoBehaviour
 {
     public Color curveColor;
@@ -16,8 +13,8 @@ public class Chart : MonoBehaviour
     }
 
     /// <summary>
-    /// The point at that fraction of the distance, in the chart's rectangle: x from 0 to its width,
-    /// y from the lowest to the highest altitude over its height; Vector2.zero with no profile.
+    /// The point at that fraction of the distance: x over the chart's width, y from the lowest to
+    /// the highest altitude over its height; Vector2.zero with no profile.
     /// </summary>
     public Vector2 GetPointPositionOnCurve(float frac)
     {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-/// <summary>
-/// One itinerary in the result list: its time, and a mark shown while it is selected.
-/// </summary>
 public class ItineraryMenuItem : MonoBehaviour
 {
     public Text TimeText;

@@ -39,7 +39,9 @@ public class MobilityModule : MonoBehaviour
 
         public void Destroy()
         {
-            UnityEngine.Object.Destroy(Track.gameObject);
+            // None yet if the list closed before this itinerary.
+            if (Track != null)
+                UnityEngine.Object.Destroy(Track.gameObject);
         }
     }
 }

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 /// <summary>
-/// Replays a trail: the covered distance grows each frame while playing, at the pace times the
-/// speed factor.
+/// Replays a trail at the pace times the speed factor.
 /// </summary>
 public class SimulationModuleV2 : MonoBehaviour
 {

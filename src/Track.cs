@@ -15,8 +15,7 @@ public class Track : MonoBehaviour
 }
 
 /// <summary>
-/// Elevation profile of a track: one point per track point, x the distance from the start in km
-/// and y the altitude in m.
+/// Elevation profile of a track: x the distance from the start in km, y the altitude in m.
 /// </summary>
 public class TrackUtils
 {

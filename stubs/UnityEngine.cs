@@ -22,6 +22,7 @@ namespace UnityEngine
         {
             obj.destroyed = true;
             (obj as GameObject)?.transform.SetParent(null);
+            (obj as GameObject)?.components.OfType<MonoBehaviour>().ToList().ForEach(b => PlayerLoop.Call(b, "OnDestroy"));
         }
         // Resources.Load builds a fresh copy, so instantiating only places it.
         public static GameObject Instantiate(GameObject original) => original;
@@ -34,7 +35,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        private readonly List<Component> components = new();
+        internal readonly List<Component> components = new();
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && this != null && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -95,7 +96,9 @@ namespace UnityEngine
 
     public class MonoBehaviour : Component
     {
-        public void StartCoroutine(IEnumerator routine) => PlayerLoop.Start(this, routine);
+        // As in the engine, a destroyed behaviour can start no coroutine.
+        public void StartCoroutine(IEnumerator routine) => PlayerLoop.Start(this == null ? throw new NullReferenceException() : this, routine);
+        public void StopCoroutine(IEnumerator routine) => PlayerLoop.coroutines.RemoveAll(c => c.stack.Contains(routine));
     }
 
     public class CanvasGroup : Component
@@ -137,7 +140,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         private static readonly List<MonoBehaviour> behaviours = new();
-        private static readonly List<(MonoBehaviour owner, Stack<IEnumerator> stack)> coroutines = new();
+        internal static readonly List<(MonoBehaviour owner, Stack<IEnumerator> stack)> coroutines = new();
 
         internal static void Add(MonoBehaviour behaviour)
         {
@@ -167,7 +170,7 @@ namespace UnityEngine
             coroutines.Clear();
         }
 
-        private static void Call(MonoBehaviour behaviour, string method) =>
+        internal static void Call(MonoBehaviour behaviour, string method) =>
             behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
 
         // Runs to the next plain yield, a yielded IEnumerator nested; false once the coroutine ends.

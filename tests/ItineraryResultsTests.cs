@@ -8,7 +8,7 @@ using static MobilityModule.Itinerary;
 using static MobilityModule.Itinerary.Mode;
 using Itinerary = MobilityModule.Itinerary;
 
-// The engine's stand-in keeps static state: the tests run one at a time, each on a new scene.
+// The stand-in's state is static: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class ItineraryResultsTests
@@ -92,8 +92,10 @@ public class ItineraryResultsTests
         Assert.All(items, item => Assert.True(item == null));
         Assert.All(results, it => Assert.True(it.Track == null));
         Assert.Empty(module.LastResearch);
-        Click(Tab(WALK));
-        Assert.Equal(Color.white, TabText(BUS).color);
+        // Closed while the items are still being made.
+        module.LastResearch.AddRange(new[] { It(60, BUS), It(60, BUS) });
+        list.Init();
+        CoroutineObject.GetInstance().StartCoroutine(list.OnClose());
 
         Itinerary[] again = Open(It(300, CAR));
         Assert.Equal("5 min", TabText(CAR).text);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,7 +21,7 @@ public class SimulationViewTests
     private void Open(bool track = true)
     {
         Track trail = new GameObject("Trail").AddComponent<Track>();
-        trail.Points = new List<Vector3> { new Vector3(0, 200, 0), new Vector3(0, 300, 1000), new Vector3(0, 250, 2000) };
+        trail.Points = new() { new Vector3(0, 200, 0), new Vector3(0, 300, 1000), new Vector3(0, 250, 2000) };
         MonoBehaviour mapObject = track ? trail : new GameObject("Marker").AddComponent<MonoBehaviour>();
         view = AlbSimulationView.CreateSimulationView(new DataNode { MapObject = mapObject }, parent, new Style { Colors = { [AlbFicheRandoStyle.mainColor] = main } });
         view.OnBack = () => backs++;
@@ -130,6 +129,8 @@ public class SimulationViewTests
     {
         int ended = 0;
         module.simulationEnded += (sender, e) => ended++;
+        Open();
+        Object.Destroy(view.gameObject);
         Played(18);
         Assert.Equal(1, ended);
         AssertPlayGroupShown(true);
