@@ -92,23 +92,23 @@ public class AlbItineraryResults : MonoBehaviour
 
         bool isShowed = false;
 
-        foreach (Itinerary int1 in _itineraries)
+        foreach (Itinerary itinerary in _itineraries)
         {
-            bool show = int1.Modes.Contains(_selectedMode);
-            _itemsByItineraries[int1].gameObject.SetActive(show);
-            var itineraryMenuItem = _itemsByItineraries[int1].GetComponent<ItineraryMenuItem>();
+            bool show = itinerary.Modes.Contains(_selectedMode);
+            _itemsByItineraries[itinerary].gameObject.SetActive(show);
+            var itineraryMenuItem = _itemsByItineraries[itinerary].GetComponent<ItineraryMenuItem>();
             // Only the first visible itinerary for the mode is shown on the map and selected; all
             // others are hidden.
             if (show && isShowed == false)
             {
-                int1.Show();
+                itinerary.Show();
                 itineraryMenuItem.Select();
                 isShowed = true;
             }
             else
             {
                 itineraryMenuItem.Unselect();
-                int1.Hide();
+                itinerary.Hide();
             }
         }
     }
