@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using DepartementalMenu;
 using static MobilityModule;
 using Itinerary = MobilityModule.Itinerary;
 using System.Globalization;
@@ -264,7 +263,6 @@ public class AlbSimulationView : MonoBehaviour
     {
         simuAnimating = true;
         float time = 0.3f;
-        float screenMultiplier = 1.0f / DepartementalMenuManager.ScreenScale;
         UIAnim_Group group = new UIAnim_Group(false);
         group.AddAnimation(new UIAnim_ChangeAlphaGroup(time,
             simuOnPlayButtons,
@@ -286,7 +284,6 @@ public class AlbSimulationView : MonoBehaviour
 
 
         float time = 0.3f;
-        float screenMultiplier = 1.0f / DepartementalMenuManager.ScreenScale;
         UIAnim_Group group = new UIAnim_Group(false);
         group.AddAnimation(new UIAnim_ChangeAlphaGroup(time,
             simuOnPlayButtons,

@@ -15,12 +15,3 @@ public static class AlbFicheRandoStyle
 {
     public const string mainColor = "mainColor";
 }
-
-namespace DepartementalMenu
-{
-    public static class DepartementalMenuManager
-    {
-        // Scale of the screen against the reference resolution.
-        public static float ScreenScale = 1;
-    }
-}
