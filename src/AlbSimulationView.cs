@@ -226,8 +226,8 @@ public class AlbSimulationView : MonoBehaviour
             {
                 // Pointer and readouts update only while the module plays and the camera alignment
                 // is done; otherwise the pointer hides.
-                bool isRunning = BaseApplication.GetInstance().CameraMgr.alignmentCompleted;
-                if (simMod.isPlaying && isRunning)
+                bool alignmentCompleted = BaseApplication.GetInstance().CameraMgr.alignmentCompleted;
+                if (simMod.isPlaying && alignmentCompleted)
                 {
                     SetGraphPointer(simMod);
                 }
