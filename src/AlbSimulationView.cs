@@ -252,11 +252,11 @@ public class AlbSimulationView : MonoBehaviour
     private void SetSimulationStyles(Style pStyle)
     {
         Color mainColor = pStyle.GetColor(AlbFicheRandoStyle.mainColor);
-        (simuPlay.Find("Icon").GetComponent<Image>()).color = mainColor;
-        (simuSpeed.Find("Icon").GetComponent<Image>()).color = mainColor;
-        (simuPause.Find("Icon").GetComponent<Image>()).color = mainColor;
-        (simuStop.Find("Icon").GetComponent<Image>()).color = mainColor;
-        (graphPointer.GetComponent<Image>()).color = mainColor;
+        simuPlay.Find("Icon").GetComponent<Image>().color = mainColor;
+        simuSpeed.Find("Icon").GetComponent<Image>().color = mainColor;
+        simuPause.Find("Icon").GetComponent<Image>().color = mainColor;
+        simuStop.Find("Icon").GetComponent<Image>().color = mainColor;
+        graphPointer.GetComponent<Image>().color = mainColor;
     }
 
     private IEnumerator SwitchSimulationPlay()
